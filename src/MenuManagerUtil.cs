@@ -555,7 +555,10 @@ public class MenuManagerUtil : MonoBehaviour
             {
                 DeleteSavedGame(_savedGameString);
             }
-            OpenSavedGame(_savedGameString);
+            else
+            {
+                OpenSavedGame(_savedGameString);
+            }
         }     
     }
 
