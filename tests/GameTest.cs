@@ -61,7 +61,14 @@ public abstract class GameTest : IDisposable
     /// <summary>The cloud save's fields: gold, victories, defeats, last login, hat, saves.</summary>
     protected string[] Save() => Convert.ToBase64String(File.ReadAllBytes(Path.Combine(Cloud, "ZeroKaata"))).Split('+');
 
+    /// <summary>A returning user's cloud save, laid out as the game writes it.</summary>
+    protected void WriteSave(string fields) => File.WriteAllBytes(Path.Combine(Cloud, "ZeroKaata"), Convert.FromBase64String(fields.PadRight((fields.Length + 3) / 4 * 4, '+')));
+
     protected void WritePrefs(string lines) => File.WriteAllText(Prefs, lines.Replace(' ', '\n'));
+
+    protected string Pref(string key) => File.ReadAllLines(Prefs).Single(l => l.StartsWith(key + "=")).Substring(key.Length + 1);
+
+    protected static string Today => DateTime.Now.ToShortDateString();
 
     protected static T Field<T>(object owner, string name) =>
         (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
@@ -69,10 +76,12 @@ public abstract class GameTest : IDisposable
     protected static void SetField(object owner, string name, object value) =>
         owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
 
-    /// <summary>Runs the game until the result screen is over, bidding and marking the first free spot whenever it may.</summary>
-    protected void PlayToResult(int bid = 30)
+    /// <summary>Runs the game until done (by default the play button is back), bidding and marking the first free spot whenever it may.</summary>
+    protected void PlayToResult(Func<bool> done = null, int bid = 30)
     {
-        for (int second = 0; second < 600 && !(Shown("_resultBoard") && Shown("_playButton")); second++)
+        done ??= () => Shown("_playButton");
+        Do("wait 2");
+        for (int second = 0; second < 600 && !done(); second++)
         {
             if (Shown("_betSlider") && Scene.Slider.GetBetValue() == 0)
             {
@@ -85,6 +94,6 @@ public abstract class GameTest : IDisposable
             }
             Do("wait 1");
         }
-        Assert.True(Shown("_resultBoard") && Shown("_playButton"), "the match came to its result");
+        Assert.True(done(), "the match came to its end");
     }
 }

@@ -1,0 +1,195 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests : GameTest
+{
+    private void ReturningUser(bool offline, int gold = 300)
+    {
+        WritePrefs($"PlayerGold={gold} PlayerVictories=2 PlayerDefeats=3 LastLogin={Today} HatSelected=1");
+        WriteSave($"{gold}+2+3+{Today}+1+5");
+        Start(offline);
+        Do("wait 3");
+    }
+
+    /// <summary>Runs the game until the first bid round of the match opens.</summary>
+    private void UntilBidding()
+    {
+        for (int i = 0; i < 400 && !Shown("_betSlider"); i++)
+        {
+            Do("wait 0.1");
+        }
+        Assert.True(Shown("_betSlider"));
+    }
+
+    private void UntilMyMove()
+    {
+        Do("slide 100");
+        for (int i = 0; i < 200 && !Shown("_boardButtons[0]"); i++)
+        {
+            Do("wait 0.1");
+        }
+        Assert.True(Shown("_boardButtons[0]"));
+    }
+
+    [Fact]
+    public void TutorialMatchChangesNoStats()
+    {
+        Start(offline: true);
+        Do("wait 3", "MenuManager.SelectHat 0", "wait 5", "MenuManager.PlayGame", "wait 9");
+        Assert.True(Shown("_tutorials"));
+        Assert.True(Shown("_player2"));
+
+        Do("GameManager.TutorialNext 0");
+        Assert.True(Shown("_tutorials"));
+        Assert.False(Shown("_betBoard"));
+        Do("GameManager.TutorialNext 1", "wait 2");
+        Assert.False(Shown("_tutorials"));
+        Assert.True(Shown("_betBoard"));
+
+        PlayToResult();
+        Assert.Contains("Analytics TutorialsCompleted", Screen.ToString());
+        Assert.Equal(("500", "0", "0"), Stats());
+        Assert.Equal(("500", "0", "0"), (Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")));
+    }
+
+    [Fact]
+    public void PaidMatchTakesTheFeeAndCountsTheResult()
+    {
+        ReturningUser(offline: true);
+        Do("MenuManager.PlayGame");
+        Assert.Equal("200", Text("_playerGoldText"));
+        Assert.Equal("200", Pref("PlayerGold"));
+        Do("wait 1");
+        Assert.True(Shown("_findingOpponent"));
+
+        PlayToResult();
+        int victories = int.Parse(Pref("PlayerVictories"));
+        Assert.Equal(6, victories + int.Parse(Pref("PlayerDefeats")));
+        Assert.Equal(victories == 3 ? "400" : "200", Pref("PlayerGold"));
+        Assert.Equal((Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")), Stats());
+    }
+
+    [Fact]
+    public void BidRoundFixesTheSliderAtTheShotAndTheHigherBidderPays()
+    {
+        ReturningUser(offline: true);
+        Do("MenuManager.PlayGame");
+        UntilBidding();
+
+        Do("SliderScript.Decrement");
+        Assert.Equal(0, Scene.Slider.GetBetValue());
+        Do("SliderScript.Increment", "SliderScript.Decrement");
+        Assert.Equal("1", Text("_betValue"));
+        Do("slide 500", "SliderScript.Increment");
+        Assert.Equal("100", Text("_betValue"));
+        Do("wait 13");
+        Assert.False(Shown("_betSlider"));
+        Do("slide 5", "wait 4");
+
+        Assert.Contains("_betWonLost: Won", Screen.ToString());
+        Assert.Equal("100", Text("_playerBetText"));
+        Assert.InRange(int.Parse(Text("_botBetText")), 30, 35);
+        Assert.Equal(("0", "200"), (Text("_playerChipsText"), Text("_botChipsText")));
+        Assert.True(Shown("_playerStash[0]") && Shown("_opponentStash[35]"));
+    }
+
+    [Fact]
+    public void BidWinnerMarksThenTheBotMarksAfterTwoOrThreeSeconds()
+    {
+        ReturningUser(offline: true);
+        Do("MenuManager.PlayGame");
+        UntilBidding();
+        UntilMyMove();
+        Do("GameManager.MovePlayer 4");
+
+        Assert.True(Shown("_zeroes[4]"));
+        Assert.All(Enumerable.Range(0, 9), i => Assert.False(Shown($"_boardButtons[{i}]")));
+        Do("wait 17");
+        Assert.Contains("_betWonLost: Lost", Screen.ToString().Split("_zeroes[4]")[1]);
+        for (int i = 0; i < 50 && !Shown("_moveBoard"); i++)
+        {
+            Do("wait 0.1");
+        }
+        Do("wait 1.8");
+        Assert.DoesNotContain(Enumerable.Range(0, 9), i => Shown($"_katas[{i}]"));
+        Do("wait 1.3");
+        Assert.Single(Enumerable.Range(0, 9), i => Shown($"_katas[{i}]"));
+    }
+
+    [Fact]
+    public void MoveNotMadeInSixSecondsLosesTheTurn()
+    {
+        ReturningUser(offline: true);
+        Do("MenuManager.PlayGame");
+        UntilBidding();
+        UntilMyMove();
+        Do("wait 5.9");
+        Assert.True(Shown("_boardButtons[0]"));
+        Do("wait 0.8");
+
+        Assert.All(Enumerable.Range(0, 9), i => Assert.False(Shown($"_boardButtons[{i}]")));
+        Assert.Contains("Analytics MoveNotPlaced", Screen.ToString());
+        Assert.Contains("_gunTimer: Shoot", Screen.ToString().Split("MoveNotPlaced=1")[1]);
+        Do("GameManager.MovePlayer 0");
+        Assert.False(Shown("_zeroes[0]"));
+    }
+
+    [Fact]
+    public void OnlineResultIsSavedAndReported()
+    {
+        ReturningUser(offline: false);
+        Do("MenuManager.PlayGame", "wait 1");
+        Assert.Equal("200", Save()[0]);
+
+        PlayToResult();
+        string[] save = Save();
+        Assert.Equal(6, int.Parse(save[1]) + int.Parse(save[2]));
+        Assert.Equal(save[1] == "3" ? "400" : "200", save[0]);
+        Assert.Equal(save[0], File.ReadAllText(Path.Combine(Cloud, "leaderboard-YOUR_LEADERBOARD_ID.txt")));
+    }
+
+    [Fact]
+    public void FailedFeeSaveShowsTheNetworkIssueUntilRetried()
+    {
+        ReturningUser(offline: false);
+        Directory.Delete(Cloud, true);
+        Do("MenuManager.PlayGame", "wait 2");
+        Assert.True(Shown("_networkIssue"));
+        Assert.False(Shown("_findingOpponent"));
+
+        Directory.CreateDirectory(Cloud);
+        Do("MenuManager.RetryInternetConnection", "wait 3");
+        Assert.False(Shown("_networkIssue"));
+        Assert.True(Shown("_findingOpponent"));
+        Assert.Equal("200", Save()[0]);
+    }
+
+    [Fact]
+    public void FailedResultSaveShowsTheUpdateIssueUntilRetried()
+    {
+        ReturningUser(offline: false);
+        Do("MenuManager.PlayGame");
+        UntilBidding();
+        Directory.Delete(Cloud, true);
+        PlayToResult(() => Shown("_updateIssue"));
+        Assert.False(Shown("_playButton"));
+
+        Directory.CreateDirectory(Cloud);
+        Do("MenuManager.RetryStatsUpdate", "wait 2");
+        Assert.False(Shown("_updateIssue"));
+        Assert.True(Shown("_playButton"));
+        Assert.Equal(6, int.Parse(Save()[1]) + int.Parse(Save()[2]));
+    }
+
+    [Fact]
+    public void SecondPlayTapWithinASecondDoesNothing()
+    {
+        ReturningUser(offline: true);
+        Do("MenuManager.PlayGame", "wait 0.5", "MenuManager.PlayGame");
+
+        Assert.Equal("200", Pref("PlayerGold"));
+        Assert.Single(Screen.ToString().Split('\n'), l => l.Contains("Analytics NoOfChips"));
+    }
+}
