@@ -28,8 +28,6 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("PLAYGAMES_CLOUD", Cloud);
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Prefs);
         Engine.Output = Screen;
-        // A new process has no Play Games user signed in yet.
-        PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
     }
 
     public void Dispose()
@@ -37,8 +35,10 @@ public abstract class GameTest : IDisposable
         Directory.Delete(Folder, true);
     }
 
+    /// <summary>Starts the game as a new process would, with no Play Games user signed in yet.</summary>
     protected GameScene Start(bool offline, bool reset = false)
     {
+        PlayGamesPlatform.InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
         Scene = new GameScene(offline, false, reset);
         Engine.Frame();
         return Scene;
