@@ -98,7 +98,8 @@ public class StartTests : GameTest
         Do("wait 3");
 
         Assert.True(Shown("_chooseHat"));
-        Assert.False(Shown("_playButton"));
+        Assert.False(Shown("_playVS"));
+        Assert.DoesNotContain("Exception", Screen.ToString());
         Assert.Equal("500", offline ? Pref("PlayerGold") : Save()[0]);
     }
 
