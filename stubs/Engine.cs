@@ -233,13 +233,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
-
-        /// <summary>Seeds the numbers, so that a run can be repeated.</summary>
-        public static void InitState(int seed)
-        {
-            _random = new System.Random(seed);
-        }
+        private static readonly System.Random _random = new System.Random();
 
         /// <summary>An int from min up to max, max excluded; min when max is not above it.</summary>
         public static int Range(int min, int max)
