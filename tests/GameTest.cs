@@ -44,6 +44,15 @@ public abstract class GameTest : IDisposable
         return Scene;
     }
 
+    /// <summary>Starts a user with a record and a hat, in PlayerPrefs and in the cloud save.</summary>
+    protected void ReturningUser(bool offline, int gold = 300)
+    {
+        WritePrefs($"PlayerGold={gold} PlayerVictories=2 PlayerDefeats=3 LastLogin={Today} HatSelected=1");
+        WriteSave($"{gold}+2+3+{Today}+1+5");
+        Start(offline);
+        Do("wait 3");
+    }
+
     protected void Do(params string[] lines)
     {
         foreach (string line in lines)

@@ -5,14 +5,6 @@ using Xunit;
 
 public class MatchTests : GameTest
 {
-    private void ReturningUser(bool offline, int gold = 300)
-    {
-        WritePrefs($"PlayerGold={gold} PlayerVictories=2 PlayerDefeats=3 LastLogin={Today} HatSelected=1");
-        WriteSave($"{gold}+2+3+{Today}+1+5");
-        Start(offline);
-        Do("wait 3");
-    }
-
     /// <summary>Runs the game until the first bid round of the match opens.</summary>
     private void UntilBidding()
     {

@@ -4,14 +4,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    private void ReturningUser(bool offline, int gold)
-    {
-        WritePrefs($"PlayerGold={gold} PlayerVictories=2 PlayerDefeats=3 LastLogin={Today} HatSelected=1");
-        WriteSave($"{gold}+2+3+{Today}+1+5");
-        Start(offline);
-        Do("wait 3");
-    }
-
     [Fact]
     public void FreeChipsOfferCanBeRefusedOrWatched()
     {
