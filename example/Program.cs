@@ -41,7 +41,6 @@ public class GameScene
     public readonly MenuManagerUtil MenuUtil;
     public readonly GameManager Game;
     public readonly GameManagerUtil GameUtil;
-    public readonly MoveBot Bot;
     public readonly SoundManager Sound;
     public readonly SliderScript Slider;
 
@@ -55,7 +54,7 @@ public class GameScene
         GameObject gameManager = Child("GameManager", managers);
         Game = gameManager.AddComponent<GameManager>();
         GameUtil = gameManager.AddComponent<GameManagerUtil>();
-        Bot = gameManager.AddComponent<MoveBot>();
+        gameManager.AddComponent<MoveBot>();
         GameObject menuManager = Child("MenuManager", managers);
         Menu = menuManager.AddComponent<MenuManager>();
         MenuUtil = menuManager.AddComponent<MenuManagerUtil>();
