@@ -6,23 +6,22 @@ using Xunit;
 public class MatchTests : GameTest
 {
     /// <summary>Runs the game until the first bid round of the match opens.</summary>
-    private void UntilBidding()
-    {
-        for (int i = 0; i < 400 && !Shown("_betSlider"); i++)
-        {
-            Do("wait 0.1");
-        }
-        Assert.True(Shown("_betSlider"));
-    }
+    private void UntilBidding() => UntilShown("_betSlider", 40);
 
     private void UntilMyMove()
     {
         Do("slide 100");
-        for (int i = 0; i < 200 && !Shown("_boardButtons[0]"); i++)
+        UntilShown("_boardButtons[0]", 20);
+    }
+
+    /// <summary>Runs the game in tenths of a second until the object is shown, at most for the given seconds.</summary>
+    private void UntilShown(string name, int seconds)
+    {
+        for (int i = 0; i < seconds * 10 && !Shown(name); i++)
         {
             Do("wait 0.1");
         }
-        Assert.True(Shown("_boardButtons[0]"));
+        Assert.True(Shown(name));
     }
 
     [Fact]
@@ -100,10 +99,7 @@ public class MatchTests : GameTest
         Assert.All(Enumerable.Range(0, 9), i => Assert.False(Shown($"_boardButtons[{i}]")));
         Do("wait 17");
         Assert.Contains("_betWonLost: Lost", Screen.ToString().Split("_zeroes[4]")[1]);
-        for (int i = 0; i < 50 && !Shown("_moveBoard"); i++)
-        {
-            Do("wait 0.1");
-        }
+        UntilShown("_moveBoard", 5);
         Do("wait 1.8");
         Assert.DoesNotContain(Enumerable.Range(0, 9), i => Shown($"_katas[{i}]"));
         Do("wait 1.3");
