@@ -85,10 +85,9 @@ public abstract class GameTest : IDisposable
     protected static void SetField(object owner, string name, object value) =>
         owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
 
-    /// <summary>Runs the game until done (by default the play button is back), bidding and marking the first free spot whenever it may.</summary>
-    protected void PlayToResult(Func<bool> done = null, int bid = 30)
+    /// <summary>Runs the game until done, bidding and marking the first free spot whenever it may.</summary>
+    protected void PlayToResult(Func<bool> done, int bid = 30)
     {
-        done ??= () => Shown("_playButton");
         Do("wait 2");
         for (int second = 0; second < 600 && !done(); second++)
         {

@@ -24,6 +24,23 @@ public class MatchTests : GameTest
         Assert.True(Shown(name));
     }
 
+    /// <summary>
+    /// Wins the first bid, puts the player's marks on spots 0 and 1 as earlier turns would leave
+    /// them, marks spot 2 for the line of three and runs the game until the play button is back.
+    /// </summary>
+    private void WinTheMatch()
+    {
+        UntilBidding();
+        UntilMyMove();
+        int[] board = Field<int[]>(Scene.GameUtil, "_boardStat");
+        board[0] = board[1] = 1;
+        Scene.Objects["_zeroes[0]"].SetActive(true);
+        Scene.Objects["_zeroes[1]"].SetActive(true);
+        Do("GameManager.MovePlayer 2");
+        UntilShown("_playButton", 30);
+        Assert.Contains("_winBanner: shown", Screen.ToString());
+    }
+
     [Fact]
     public void TutorialMatchChangesNoStats()
     {
@@ -39,7 +56,7 @@ public class MatchTests : GameTest
         Assert.False(Shown("_tutorials"));
         Assert.True(Shown("_betBoard"));
 
-        PlayToResult();
+        WinTheMatch();
         Assert.Contains("Analytics TutorialsCompleted", Screen.ToString());
         Assert.Equal(("500", "0", "0"), Stats());
         Assert.Equal(("500", "0", "0"), (Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")));
@@ -55,11 +72,9 @@ public class MatchTests : GameTest
         Do("wait 1");
         Assert.True(Shown("_findingOpponent"));
 
-        PlayToResult();
-        int victories = int.Parse(Pref("PlayerVictories"));
-        Assert.Equal(6, victories + int.Parse(Pref("PlayerDefeats")));
-        Assert.Equal(victories == 3 ? "400" : "200", Pref("PlayerGold"));
-        Assert.Equal((Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")), Stats());
+        WinTheMatch();
+        Assert.Equal(("400", "3", "3"), Stats());
+        Assert.Equal(("400", "3", "3"), (Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")));
     }
 
     [Fact]
@@ -131,11 +146,11 @@ public class MatchTests : GameTest
         Do("MenuManager.PlayGame", "wait 1");
         Assert.Equal("200", Save()[0]);
 
-        PlayToResult();
-        string[] save = Save();
-        Assert.Equal(6, int.Parse(save[1]) + int.Parse(save[2]));
-        Assert.Equal(save[1] == "3" ? "400" : "200", save[0]);
-        Assert.Equal(save[0], File.ReadAllText(Path.Combine(Cloud, "leaderboard-YOUR_LEADERBOARD_ID.txt")));
+        // The player never bids and never marks, so the bot takes every bid and the match.
+        UntilShown("_playButton", 300);
+        Assert.Contains("_loseBanner: shown", Screen.ToString());
+        Assert.Equal(new[] { "200", "2", "4" }, Save()[..3]);
+        Assert.Equal("200", File.ReadAllText(Path.Combine(Cloud, "leaderboard-YOUR_LEADERBOARD_ID.txt")));
     }
 
     [Fact]
