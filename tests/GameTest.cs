@@ -67,6 +67,8 @@ public abstract class GameTest : IDisposable
 
     protected (string gold, string victories, string defeats) Stats() => (Text("_playerGoldText"), Text("_playerVictoriesText"), Text("_playerDefeatsText"));
 
+    protected (string gold, string victories, string defeats) PrefStats() => (Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats"));
+
     /// <summary>The cloud save's fields: gold, victories, defeats, last login, hat, saves.</summary>
     protected string[] Save() => Convert.ToBase64String(File.ReadAllBytes(Path.Combine(Cloud, "ZeroKaata"))).Split('+');
 

@@ -59,7 +59,7 @@ public class MatchTests : GameTest
         WinTheMatch();
         Assert.Contains("Analytics TutorialsCompleted", Screen.ToString());
         Assert.Equal(("500", "0", "0"), Stats());
-        Assert.Equal(("500", "0", "0"), (Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")));
+        Assert.Equal(("500", "0", "0"), PrefStats());
     }
 
     [Fact]
@@ -74,7 +74,7 @@ public class MatchTests : GameTest
 
         WinTheMatch();
         Assert.Equal(("400", "3", "3"), Stats());
-        Assert.Equal(("400", "3", "3"), (Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")));
+        Assert.Equal(("400", "3", "3"), PrefStats());
     }
 
     [Fact]

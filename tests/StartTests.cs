@@ -13,7 +13,7 @@ public class StartTests : GameTest
         Assert.True(Shown("_base"));
         Assert.True(Shown("_chooseHat"));
         Assert.All(Enumerable.Range(0, 4), i => Assert.True(Shown($"_hatOptions[{i}]")));
-        Assert.Equal(("500", "0", "0"), (Pref("PlayerGold"), Pref("PlayerVictories"), Pref("PlayerDefeats")));
+        Assert.Equal(("500", "0", "0"), PrefStats());
         Assert.False(Shown("_playButton"));
     }
 
