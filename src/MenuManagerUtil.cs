@@ -235,8 +235,8 @@ public class MenuManagerUtil : MonoBehaviour
             _playTut.SetActive(false);
             _playVS.SetActive(true);
         }
-        // Hats are stored as the chosen index plus one, so 0 means none. This needs a hat to have
-        // been picked, or the index becomes -1.
+        // Hats are stored as the chosen index plus one, so 0 means none. A user with no hat yet
+        // counts as new and gets the hat menu first, so a hat has been picked here.
         _playerHats[GetPlayerHat()-1].SetActive(true);
         _soundManager.PlayerEntersSound();
         yield return new WaitForSeconds(2.0f);
@@ -539,12 +539,17 @@ public class MenuManagerUtil : MonoBehaviour
                 PlayerPrefs.SetInt(_playerGold, 500);
                 PlayerPrefs.SetInt(_playerVictories, 0);
                 PlayerPrefs.SetInt(_playerDefeats, 0);
-                string lastLogin = System.DateTime.Now.ToShortDateString();
+                string lastLogin = System.DateTime.Now.ToString("d", System.Globalization.CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString(_lastPlayed, lastLogin);
             }
             else
             {
                 _firstTimeUser = 0;
+                // A user who left on the hat menu has no hat yet, and is still new.
+                if (GetPlayerHat() == 0)
+                {
+                    _firstTimeUser = 1;
+                }
             }
         }
         else
@@ -643,7 +648,7 @@ public class MenuManagerUtil : MonoBehaviour
             {
                 PlayerPrefs.SetFloat(_gameVersion, _GAMEVERSION);
                 _firstTimeUser = 1;
-                string lastLogin = System.DateTime.Now.ToShortDateString();
+                string lastLogin = System.DateTime.Now.ToString("d", System.Globalization.CultureInfo.InvariantCulture);
                 _myGold = 500;
                 _myVictories = 0;
                 _myDefeats = 0;
@@ -664,8 +669,13 @@ public class MenuManagerUtil : MonoBehaviour
                 }
                 _firstTimeUser = 0;
                 PopulatePlayerStats(incomingData);
+                // A user who left on the hat menu has no hat yet, and is still new.
+                if (_myHat == 0)
+                {
+                    _firstTimeUser = 1;
+                }
                 // This path writes no new save of its own; FreeChipsReward commits with mode 1,
-                // which continues to the walk-in.
+                // which continues to the walk-in, or to the hat menu for a user with no hat.
                 FreeChipsReward();
             }
         }
@@ -921,13 +931,14 @@ public class MenuManagerUtil : MonoBehaviour
             _debugText.text = "Checking for daily free chips";
         }
 
-        string presentTime = System.DateTime.Now.ToShortDateString();
+        string presentTime = System.DateTime.Now.ToString("d", System.Globalization.CultureInfo.InvariantCulture);
         string lastSaveTime = GetLastPlayedTime();
         // The new date is written before the comparison, so repeated calls on the same day grant
         // nothing more.
         SetLastPlayedTime(presentTime);
 
-        // The dates are compared as short date strings in the device culture. Any difference,
+        // The dates are compared as short date strings in the invariant culture (MM/dd/yyyy), whose
+        // characters the Base64 save string can hold, whatever the device's culture. Any difference,
         // including an empty last date, grants 200 chips once per calendar day.
         if(string.Compare(presentTime, lastSaveTime) != 0)
         {

@@ -79,7 +79,7 @@ public abstract class GameTest : IDisposable
 
     protected string Pref(string key) => File.ReadAllLines(Prefs).Single(l => l.StartsWith(key + "=")).Substring(key.Length + 1);
 
-    protected static string Today => DateTime.Now.ToShortDateString();
+    protected static string Today => DateTime.Now.ToString("d", System.Globalization.CultureInfo.InvariantCulture);
 
     protected static T Field<T>(object owner, string name) =>
         (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);

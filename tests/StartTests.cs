@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -50,6 +51,43 @@ public class StartTests : GameTest
         Assert.Equal(("300", "4", "5"), Stats());
         Assert.True(Shown("_playerHats[3]"));
         Assert.False(Shown("_chooseHat"));
+    }
+
+    [Fact]
+    public void OnlineSaveHoldsTheDateWhateverTheDeviceDateFormat()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo dotted = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        dotted.DateTimeFormat.ShortDatePattern = "dd.MM.yyyy";
+        CultureInfo.CurrentCulture = dotted;
+        try
+        {
+            Start(offline: false);
+            Do("wait 3");
+            Assert.True(Shown("_chooseHat"));
+            Assert.Equal(Today, Save()[3]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void UserWhoLeftOnTheHatMenuGetsItAgain(bool offline)
+    {
+        Start(offline);
+        Do("wait 3");
+        Start(offline);
+        Do("wait 3");
+        Assert.True(Shown("_chooseHat"));
+        Assert.DoesNotContain("Exception", Screen.ToString());
+
+        Do("MenuManager.SelectHat 1", "wait 5");
+        Assert.True(Shown("_playerHats[1]"));
+        Assert.True(Shown("_playTut"));
     }
 
     [Fact]
