@@ -281,7 +281,7 @@ public class GameManagerUtil : MonoBehaviour
         // ClearGun fills the sixth bullet, which Update never reaches before timing out.
         _gunBullets[5].SetActive(true);
 
-        yield return new WaitForSeconds((float)0.4);
+        yield return new WaitForSeconds(0.4f);
 
         _soundManager.StopHurryTimer();
 
@@ -293,7 +293,7 @@ public class GameManagerUtil : MonoBehaviour
 
 
         // The shell sound follows the shot by 0.13 seconds.
-        yield return new WaitForSeconds((float)0.2 - (float)0.07);
+        yield return new WaitForSeconds(0.2f - 0.07f);
 
 
         _soundManager.FallingShellSound();
@@ -538,7 +538,7 @@ public class GameManagerUtil : MonoBehaviour
         }
 
         //The hammer should fall immediately the user is done waiting for time up
-        yield return new WaitForSeconds((float)0.4);
+        yield return new WaitForSeconds(0.4f);
 
         // Stopped before the shot so the shot sound plays on its own.
         _soundManager.StopHurryTimer();
@@ -553,7 +553,7 @@ public class GameManagerUtil : MonoBehaviour
 
 
         // The shell sound follows the shot by 0.13 seconds.
-        yield return new WaitForSeconds((float)0.2 - (float)0.07);
+        yield return new WaitForSeconds(0.2f - 0.07f);
 
 
         _soundManager.FallingShellSound();
@@ -721,7 +721,7 @@ public class GameManagerUtil : MonoBehaviour
 
 
         //No need to wait till animation has reached the center, but give it a margin of error
-        yield return new WaitForSeconds((float)0.25);
+        yield return new WaitForSeconds(0.25f);
 
 
         //Change chip amounts

@@ -187,7 +187,7 @@ public class MenuManager : MonoBehaviour
 
 
 
-        yield return new WaitForSeconds((float)3.2);
+        yield return new WaitForSeconds(3.2f);
 
 
 
