@@ -242,22 +242,22 @@ public class AnalyticsManager : MonoBehaviour
   {
     // Each value is followed by a comma, trailing one included, so [3,5] becomes "3,5," and an
     // empty list becomes "". A null list throws here before anything is sent.
-    string str1 = "";
+    string botBetsText = "";
     foreach (int val in botBets)
     {
-      str1 += val + ",";
+      botBetsText += val + ",";
     }
 
-    string str2 = "";
+    string userBetsText = "";
     foreach (int val in userBets)
     {
-      str2 += val + ",";
+      userBetsText += val + ",";
     }
 
-    string str3 = "";
+    string movesText = "";
     foreach (int val in moves)
     {
-      str3 += val + ",";
+      movesText += val + ",";
     }
 
     // The three strings are built before the event so all of one match's pattern travels in a
@@ -269,9 +269,9 @@ public class AnalyticsManager : MonoBehaviour
     data.Add("MatchNo", matchNumber);
     data.Add("Victories", matchesWon);
     data.Add("Defeats", matchesLost);
-    data.Add("BotBets", str1);
-    data.Add("UserBets", str2);
-    data.Add("Moves", str3);
+    data.Add("BotBets", botBetsText);
+    data.Add("UserBets", userBetsText);
+    data.Add("Moves", movesText);
 
     Analytics.CustomEvent(eventName, data);
   }

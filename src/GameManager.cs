@@ -114,11 +114,11 @@ public class GameManager : MonoBehaviour
     private void StartBidRound()
     {
         //Sees whether some one won the game
-        int x = _myUtil.CheckForWinner();
+        int winner = _myUtil.CheckForWinner();
 
         // CheckForWinner returns -1 while play continues, 0 for a full board with no line, 1 for
         // the player and 2 for the bot.
-        if (x == -1) //Go to bid round, only of game isn't won yet
+        if (winner == -1) //Go to bid round, only of game isn't won yet
         {
             
             _myUtil.ResetSlider();
@@ -132,10 +132,10 @@ public class GameManager : MonoBehaviour
         else
         {
             //Show game has been won
-            _myUtil.ShowWinner(x);
+            _myUtil.ShowWinner(winner);
 
             //Give gazettee three seconds to appear before showing round over card
-            StartCoroutine(WaitToTellMenuManager(x));
+            StartCoroutine(WaitToTellMenuManager(winner));
 
         }
         

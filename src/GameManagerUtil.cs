@@ -494,7 +494,7 @@ public class GameManagerUtil : MonoBehaviour
 
 
         //Play bid count sound
-        _soundManager.GunTumerSound();
+        _soundManager.GunTimerSound();
 
 
         //Start bid timer off

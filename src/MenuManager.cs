@@ -34,7 +34,7 @@ public class MenuManager : MonoBehaviour
     {
 
         //Introduce the main menu to the user
-        _myUtil.SHowMainMenu();
+        _myUtil.ShowMainMenu();
     }
 
 

@@ -195,7 +195,7 @@ public class MenuManagerUtil : MonoBehaviour
         _counter.gameObject.SetActive(false);
     }
 
-    public void SHowMainMenu()
+    public void ShowMainMenu()
     {
         StartCoroutine(LaunchMainMenuBackground());
     }

@@ -174,7 +174,7 @@ public class MoveBot : MonoBehaviour
                 #region Bot Deny Mechanism
 
                 //Time to block?
-                if (CheckForLoose() == true)
+                if (CheckForLoss() == true)
                 {
                     return _myMove;
                 }
@@ -345,7 +345,7 @@ public class MoveBot : MonoBehaviour
     /// <summary>
     /// Mirror of CheckForWin for the player's mark 1. A block always bids 200 - chips + 1.
     /// </summary>
-    private bool CheckForLoose()
+    private bool CheckForLoss()
     {
 
         //check for rows

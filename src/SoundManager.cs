@@ -217,7 +217,7 @@ public class SoundManager : MonoBehaviour
         _statWindow.Play();
     }
 
-    public void GunTumerSound()
+    public void GunTimerSound()
     {
         _gunTimer.Play();
     }
