@@ -715,8 +715,7 @@ public class MenuManagerUtil : MonoBehaviour
         int minutes = _myPlayTime / 60;
         int hours = minutes / 60;
         minutes = minutes % 60;
-        System.TimeSpan playTime = new System.TimeSpan(hours, minutes, seconds);
-        return playTime;
+        return new System.TimeSpan(hours, minutes, seconds);
     }
 
     private void PopulatePlayerStats(string data)
@@ -1311,12 +1310,11 @@ public class MenuManagerUtil : MonoBehaviour
         {
             // With no stored date an empty string is returned, which never equals today, so the
             // first day grants the reward.
-            string loginTime = "";
             if (PlayerPrefs.HasKey(_lastPlayed))
             {
                 return PlayerPrefs.GetString(_lastPlayed);
             }
-            return loginTime;
+            return "";
         }
         else
         {
